@@ -49,12 +49,31 @@ namespace TabTale.Plugins.PSDK
 		}
 		
 		/// <summary>
-		/// Always returns null, so both GetDataFileContent overloads return null and GetData only
-		/// returns data from the static cache.
+		/// Reads &lt;domain&gt;/&lt;store&gt;/&lt;bundleVersion&gt;/gld.json, downloads and unzips its bundle under
+		/// persistentDataPath unless that version is already there, and returns the file's text;
+		/// null when any step fails.
 		/// </summary>
 		private string DownloadAndReadEditorFile(string filename, string ext)
 		{
-			return null;	
+			try {
+				Dictionary<string,object> gld = UpdateDataFromJsonString (readingRemoteConfigIntoString (_domain + "/" + _store + "/" + PsdkUtils.bundleVersion + "/gld.json"));
+				if (gld == null || !gld.ContainsKey (GLD_VERSION_KEY) || !gld.ContainsKey (GLD_BUNDLE_LOCATION_KEY))
+					return null;
+
+				_gldName = "gld_" + gld[GLD_VERSION_KEY];
+				string folder = Path.Combine (Application.persistentDataPath, _gldName);
+				if (!Directory.Exists (folder)) {
+					Directory.CreateDirectory (Application.persistentDataPath);
+					if (!DownloadAndStoreZipAtLocal (gld[GLD_BUNDLE_LOCATION_KEY] as string, folder + ".zip"))
+						return null;
+					UnzipGLD (folder + ".zip", folder);
+				}
+				return ReadGldFromFile (Path.Combine (folder, filename + "." + ext));
+			}
+			catch (System.Exception e) {
+				Debug.LogException (e);
+				return null;
+			}
 		}
 
 		public bool SetupGameLevelData()
