@@ -285,7 +285,7 @@ public class PuzzleManager : TTBehaviour
             PlaySound( "success_right_answer" );
             // Gold is decided by the timer still having time left when the last letter lands; the
             // gold win waits 0.4 seconds instead of 0.3 before the solved dialog.
-            PuzzleType win_type = ( GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.None );
+            PuzzleType win_type = ( GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.Normal );
             float wait_time = win_type == PuzzleType.Gold ? 0.4f : 0.3f;
             yield return new WaitForSeconds( wait_time );
             HandlePuzzleWon();
@@ -375,7 +375,7 @@ public class PuzzleManager : TTBehaviour
         }
         GetComponent<Assets.Scripts.Gameplay.HintAnimationProcess>().Dispose();
         TTBehaviour.levelsManager.UpdateTotalSolved();
-        PuzzleType um = GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.None;
+        PuzzleType um = GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.Normal;
         if( um == PuzzleType.Gold )
         {
             PSDK.Analytics.Log_time_limit_bonus_success( Level.CurrentPuzzle.GetWordCombination() );
@@ -402,11 +402,11 @@ public class PuzzleManager : TTBehaviour
         goldenWordPending = GoldenWord.CheckValid( Level );
         // A golden word takes priority over moving to the next puzzle; its dialog later sets the
         // replace flag itself so the next puzzle still loads after it closes.
-        replacePuzzlePending = !goldenWordPending && increment_result == PuzzleIncrementResult.NextPuzzle;
+        replacePuzzlePending = !goldenWordPending && increment_result == PuzzleIncrementResult.Move_To_Next;
         bool not_pending = !replacePuzzlePending && !goldenWordPending;
         // The complete dialog is queued only when nothing else is pending and this is the first
         // time the level was finished; replaying a finished level ends the run instead.
-        levelCompleteDialogPending = not_pending && increment_result == PuzzleIncrementResult.FirstTimeCompleted;
+        levelCompleteDialogPending = not_pending && increment_result == PuzzleIncrementResult.Move_To_Next_Level;
         // When no further puzzle follows here, the bar is drawn full by passing the total puzzle
         // count.
         UpdateProgressBar( not_pending ? Level.TotalPuzzles : Level.PuzzleIndex );
@@ -492,9 +492,9 @@ public class PuzzleManager : TTBehaviour
         ScriptableGeneralData data = TTBehaviour.dataHolder.currentGeneralData;
         int used = RewardedHints.Get( TTBehaviour.levelsManager.CurrentLevel );
         Button buyLetterButtonRV = buyLetterRvButton.GetComponent<Button>();
-        // The ad hint stays available while the used count is at or below the limit, so with a
-        // limit of 3 it can be used on counts 0 to 3.
-        buyLetterButtonRV.interactable = used <= data.RVHintLimit;
+        // The ad hint stays available while the used count is below the limit, so with a limit
+        // of 3 it can be used on counts 0 to 2.
+        buyLetterButtonRV.interactable = used < data.RVHintLimit;
         buyLetterRvButton.transform.localScale = Vector3.one;
         buyLetterDialog.SetActive(true);
         letterCoinCostText.text = data.CalculateLetterCost( Level ).ToString();
@@ -543,7 +543,7 @@ public class PuzzleManager : TTBehaviour
         {
             // The post-level ad shows only when another regular puzzle follows, not after a gold
             // puzzle or at level end.
-            if( replacePuzzlePending && Puzzle.Type == PuzzleType.None )
+            if( replacePuzzlePending && Puzzle.Type == PuzzleType.Normal )
             {
                 PSDK.AdvertDisplay.ShowPostLevel();
             }
@@ -618,7 +618,7 @@ public class PuzzleManager : TTBehaviour
         {
             // Waits for any ad to finish before building the next puzzle, so new letters are not
             // laid out under the ad.
-            while( PSDK.AdvertDisplay.Showing != PsdkAdvert.AdvertNone )
+            while( PSDK.AdvertDisplay.Showing != ObroVik.PSDKSupport.AdvertType.None )
             {
                 yield return 0;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PSDK;
 using ObroVik;
 using ObroVik.WordSandwich.Components;
 using ObroVik.WordSandwich.Data;
@@ -50,7 +49,7 @@ namespace LanmeZa
             popup.SetActive(false);
             EarnCurrency(dataHolder.currentGeneralData.dailyBonusCoins);
             TTHudManager.ActivateLogoAnimation(true);
-            Analytics.LogDailyBonusReceived(TTHudManager.CoinBalance);
+            PSDK.Analytics.LogDailyBonusReceived(TTHudManager.CoinBalance);
         }
 
         public static List<GameLevel> GenerateLevels()

@@ -496,7 +496,7 @@ namespace ObroVik {
       IEnumerator ShowPendingRecipeAnimation() {
          // Waits while the PSDK is ready and an ad is still showing, so the animation plays in
          // view.
-         while (PSDK.CheckReady() && PSDK.AdvertDisplay.Showing != ShowType.None) {
+         while (PSDK.CheckReady() && PSDK.AdvertDisplay.Showing != AdvertType.None) {
             yield return null;
          }
 

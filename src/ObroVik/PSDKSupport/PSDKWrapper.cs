@@ -1,5 +1,4 @@
 using System;
-using Common.SmartInput.Android;
 using TabTale.Plugins.PSDK;
 using ObroVik.Core;
 using ObroVik.Core.Extensions;
@@ -237,7 +236,7 @@ namespace ObroVik.PSDKSupport
         private void HandlePauseMusicEvent(bool pause_requested)
         {
             // A pause request maps to music OFF, and no pause maps to music ON.
-            var state = (pause_requested ? SwitchState.OFF : SwitchState.ON);
+            var state = (pause_requested ? SwitchState.Off : SwitchState.On);
             this.Raise(UpdateMusicStateRequested, new SwitchEventArgs(state));
         }
 

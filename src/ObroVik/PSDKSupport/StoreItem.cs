@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TabTale.Plugins.PSDK;
-using ObroVik.ExtensionMethods;
 using UnityEngine;
 
 namespace ObroVik.PSDKSupport

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObroVik.Core.Extensions;
-using ObroVik.Core.Syntax;
 using ObroVik.Core.Utilities;
 using ObroVik.WordSandwich.Data;
 using ObroVik.WordSandwich.Utilities;
 using UnityEngine;
 using ObroVik.WordSandwich.Utilities;
-using WordSandwich.Data;
 
 
 namespace ObroVik.WordSandwich.Data {
@@ -73,9 +71,8 @@ namespace ObroVik.WordSandwich.Data {
             get { return _data.Cost; }
         }
         public int RevealedLettersCount {
-            // Trim strips only leading and trailing '-': "-ab-" gives 2, and any '-' between
-            // letters is counted.
-            get { return BoughtLetters.Trim(EmptyChar).Length; }
+            // Every letter that is not EmptyChar counts: "b-e--" gives 2.
+            get { return BoughtLetters.Length - BoughtLetters.CountChar(EmptyChar); }
         }
          public int HiddenLettersCount {
             get { return BoughtLetters.Length - RevealedLettersCount; }
@@ -107,6 +104,12 @@ namespace ObroVik.WordSandwich.Data {
             SaveLevel.State(this).Raise(Unlocked); // This is the last thing which is happening, since event can change state again
 
             return this;
+        }
+
+        public void Invalidate() {
+            // Called when a gold countdown starts: the puzzle's gold chance is spent, so leaving
+            // and coming back shows it as a normal puzzle until the index moves on.
+            SaveLevel.GoldSpent(this, true);
         }
 
         public int RevealRandomLetter() {

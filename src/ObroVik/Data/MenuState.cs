@@ -1,0 +1,10 @@
+namespace ObroVik.Data
+{
+    public enum MenuState
+    {
+        Main,
+        MainToGame,
+        InRun,
+        GameOver
+    }
+}

@@ -1,0 +1,8 @@
+namespace ObroVik.WordSandwich.Components
+{
+    public enum NetworkStatus
+    {
+        Connected,
+        NotConnected
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace ObroVik.WordSandwich.Data {
+    public class VersionData : ScriptableObject {
+        public string version;
+    }
+}
