@@ -158,6 +158,10 @@ public static class Commands
             if (toggle != null) bits.Add(toggle.isOn ? "[on]" : "[off]");
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null) bits.Add("<" + image.sprite.name + ">");
+            if (go.GetComponent<SpriteRenderer>() != null && go.GetComponent<Animator>() == null)
+            {
+                bits.Add("at " + go.transform.localPosition + ", turned " + go.transform.localEulerAngles);
+            }
             if (bits.Count > 0)
             {
                 sb.AppendLine(PathOf(go) + " " + string.Join(" ", bits));

@@ -11,14 +11,30 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> calls = new List<Delegate>();
+        // A scene's persistent calls with a fixed argument, as the inspector stores them (index in calls -> argument).
+        internal Dictionary<int, object> arguments = new Dictionary<int, object>();
 
-        public void RemoveAllListeners() => calls.Clear();
+        public void RemoveAllListeners() { calls.Clear(); arguments.Clear(); }
+
+        /// <summary>A persistent call with a fixed argument, e.g. a button bound to StartLevel(true).</summary>
+        public void AddPersistentListener<T>(UnityAction<T> call, T argument) { arguments[calls.Count] = argument; calls.Add(call); }
+
+        protected void InvokeCalls(object[] args)
+        {
+            var snapshot = calls.Select((d, i) => (d, arguments.TryGetValue(i, out var a) ? new[] { a } : args)).ToList();
+            foreach (var (d, a) in snapshot)
+            {
+                try { d.DynamicInvoke(a); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
 
         /// <summary>For Instantiate: a listener whose target is inside the copied hierarchy now targets the copy.</summary>
         internal UnityEventBase CloneFor(IDictionary<object, object> map)
         {
             var e = (UnityEventBase)Activator.CreateInstance(GetType());
             e.calls = calls.Select(d => d.Target != null && map.TryGetValue(d.Target, out var t) ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : d).ToList();
+            e.arguments = new Dictionary<int, object>(arguments);
             return e;
         }
     }
@@ -27,14 +43,14 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void Invoke() { foreach (UnityAction call in calls.ToList()) call(); }
+        public void Invoke() => InvokeCalls(new object[0]);
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToList()) call(arg0); }
+        public void Invoke(T0 arg0) => InvokeCalls(new object[] { arg0 });
     }
 }
 
