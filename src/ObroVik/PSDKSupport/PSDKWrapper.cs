@@ -171,9 +171,8 @@ namespace ObroVik.PSDKSupport
         /// </summary>
         private void HandleReady()
         {
-            // On the first ready, services are created, Ready is raised, and only then are
-            // services initialized. A listener on Ready sees services that exist but are not yet
-            // initialized.
+            // On the first ready, services are created and initialized, and only then is Ready
+            // raised, so a listener on Ready can use them.
             UnityEngine.Debug.Log("PSDK::Ready Event::Ready State::" + IsReady);
 
             // Later ready callbacks only raise Ready again. They do not rebuild services.
@@ -185,8 +184,8 @@ namespace ObroVik.PSDKSupport
 
             IsReady = true;
             CreateSupportServices();
-            this.Raise(Ready, null);
             this.InitializeSupportServices();
+            this.Raise(Ready, null);
         }
 
         /// <summary>
@@ -274,6 +273,7 @@ namespace ObroVik.PSDKSupport
             UpdateMusicStateRequested = null;
 
             BannerSpace.Hide();
+            this.DisposeServices();
         }
 
         private void HandleLocationLoaded(string location, long result)
