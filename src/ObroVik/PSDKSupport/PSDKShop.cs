@@ -43,7 +43,7 @@ namespace ObroVik.PSDKSupport
 
                 foreach (var item in StoreData.Instance.ItemList)
                 {
-                    if (Service.IsNoAdsItem(item.Name) && Service.IsPurchased(item.Name))
+                    if (Service.IsNoAdsItem(item.GetURL()) && Service.IsPurchased(item.GetURL()))
                         return true;
                 }
                 return false;
