@@ -101,6 +101,8 @@ public static class Scenes
         #region TTGameManager and its data assets
         var manager = Obj("TTGameManager", null);
         var flowData = ScriptableObject.CreateInstance<ScriptableFlow>();
+        // A run has no start sequence of its own: entering it starts play (OnRunStart shows the banner).
+        flowData.skipStartSequence = true;
         manager.AddComponent<TTGameFlow>().flowData = flowData;
         manager.AddComponent<TTScoreManager>();
         var data = manager.AddComponent<TTDataHolder>();
@@ -236,7 +238,10 @@ public static class Scenes
 
         var noConnection = hud.NoConnectionPanel = Obj("NoConnectionPanel", hudObject, false);
         Label("Text", noConnection, "No connection");
-        Btn("CloseButton", noConnection, () => noConnection.SetActive(false));
+        Btn("CloseButton", noConnection, () => {
+            noConnection.SetActive(false);
+            if (WordSandwich.Utilities.WindowStack.Contains(noConnection)) WordSandwich.Utilities.WindowStack.Pop(noConnection);
+        });
 
         // Debug.
         var debugData = Obj("DebugData", hudObject).AddComponent<DebugData>();
