@@ -1,4 +1,4 @@
-// Stand-in for the TabTale PSDK manager and its services: settings from StreamingAssets/psdk.json, ads close by themselves, billing unpaid.
+// Stand-in for the ad, billing and analytics SDK manager and its services: settings from StreamingAssets/psdk.json, ads close by themselves, billing unpaid.
 #pragma warning disable 0649 // the catalogue items are filled by Newtonsoft.Json
 using System.Collections.Generic;
 using System.Globalization;

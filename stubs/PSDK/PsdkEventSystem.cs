@@ -1,4 +1,4 @@
-// Stand-in for the TabTale PSDK event system: native callbacks, queued and delivered from Update on a later frame.
+// Stand-in for the ad, billing and analytics SDK event system: native callbacks, queued and delivered from Update on a later frame.
 #pragma warning disable 0067 // location loaded/failed and shown-failed are never raised here
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the TabTale PSDK: its service interfaces, enums and result types (members the game calls).
+// Stand-in for the ad, billing and analytics SDK: its service interfaces, enums and result types (members the game calls).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for the TabTale PSDK utilities: logging, plist and JSON reading (handed on to plist-cil and Newtonsoft.Json).
+// Stand-in for the ad, billing and analytics SDK utilities: logging, plist and JSON reading (handed on to plist-cil and Newtonsoft.Json).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
