@@ -66,7 +66,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { Data[key] = value; Save(); }
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented));
     }
 
@@ -134,7 +133,6 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) =>
             Console.Out.WriteLine(("Exception: " + exception.GetType().FullName + ": " + exception.Message + " " + exception.StackTrace?.Split('\n')[0].Trim()).TrimEnd());
     }

@@ -308,7 +308,6 @@ namespace UnityEngine
     {
         public static bool GetKeyDown(KeyCode key) => EngineHost.keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => EngineHost.keysUp.Contains(key);
-        public static bool GetKey(KeyCode key) => EngineHost.keysDown.Contains(key);
         public static float GetAxis(string axisName) => 0;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new IndexOutOfRangeException("Index out of bounds: no touches here");

@@ -58,7 +58,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         /// <summary>This object and its descendants (depth first); inactive ones only when asked.</summary>
@@ -94,7 +93,6 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
@@ -114,7 +112,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -135,10 +132,8 @@ namespace UnityEngine
         [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? m_LocalScale : Vector3.Scale(_parent.lossyScale, m_LocalScale);
 
         public Vector3 position

@@ -27,9 +27,7 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Clone(original, null, Quaternion.identity);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, Quaternion.identity);
 
         /// <summary>Takes effect at the end of the frame (children too); OnDestroy goes to awoken components.</summary>
         public static void Destroy(Object obj) => EngineHost.MarkDestroy(obj);

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         // A scene's persistent calls with a fixed argument, as the inspector stores them (index in calls -> argument).
         internal Dictionary<int, object> arguments = new Dictionary<int, object>();
 
-        public void RemoveAllListeners() { calls.Clear(); arguments.Clear(); }
 
         /// <summary>A persistent call with a fixed argument, e.g. a button bound to StartLevel(true).</summary>
         public void AddPersistentListener<T>(UnityAction<T> call, T argument) { arguments[calls.Count] = argument; calls.Add(call); }
@@ -42,14 +41,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() => InvokeCalls(new object[0]);
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) => InvokeCalls(new object[] { arg0 });
     }
 }
