@@ -371,6 +371,10 @@ public class JobTests : GameTest
         EngineHost.Run(2);
         Assert.Equal(wakes + 1, Log.Split('\n').Count(l => l.StartsWith("HUD Manager::Waking Up")));
         Assert.Equal("PAN", Text("GameHud/LeftWord"));
+        int closes = Log.Split('\n').Count(l => l.StartsWith("PSDK::Display::Closed"));
+        Click("GameHud/HomeButton");
+        EngineHost.Run(1.5f);
+        Assert.Equal(closes + 1, Log.Split('\n').Count(l => l.StartsWith("PSDK::Display::Closed")));
     }
 
     [Fact]

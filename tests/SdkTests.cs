@@ -41,6 +41,17 @@ public class SdkTests : GameTest
     }
 
     [Fact]
+    public void Wrapper_DestroyedBeforeTheSdkAnswersHearsNone()
+    {
+        var psdk = PSDKWrapper.CreateInstance();
+        UnityEngine.Object.Destroy(psdk.gameObject);
+        EngineHost.Frame();
+        EngineHost.Run(0.5f);
+        Assert.DoesNotContain("PSDK::First Resume", Log);
+        Assert.DoesNotContain("PSDK::Ready Event", Log);
+    }
+
+    [Fact]
     public void AdvertDisplay_ClosedFailedAndNotReady()
     {
         var psdk = ReadyPsdk();

@@ -33,7 +33,7 @@ namespace UnityEngine
     }
 
     /// <summary>A blocking GET (http/https) or file read (file:// or a plain path), done when constructed.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -63,6 +63,9 @@ namespace UnityEngine
             }
             catch (Exception e) { error = e.Message; }
         }
+
+        /// <summary>The whole answer is read in the constructor; nothing is left open.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>There is no Java VM here: creating one works, every call throws.</summary>

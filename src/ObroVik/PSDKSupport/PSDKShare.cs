@@ -17,6 +17,9 @@ namespace ObroVik.PSDKSupport {
 
 		public void Screenshot(ShareCaption caption) {
 			PsdkUtils.NativeLog ("Sharing Screenshot");
+			if (_service == null) {
+				return;
+			}
 			_service.ShareWithImage (caption.Subject, caption.Body, caption.URL, caption.Headline);
 		}
 
@@ -25,7 +28,7 @@ namespace ObroVik.PSDKSupport {
 		#region PSDKSupportService Implementation
 
 		/// <summary>
-		/// A missing service is only logged here. Screenshot does not check it.
+		/// A missing service is logged here, and Screenshot then shares nothing.
 		/// </summary>
 		protected override void Initialize() {
 			_service = PSDK.Manager.GetShare ();

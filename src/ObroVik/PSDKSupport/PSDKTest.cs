@@ -62,12 +62,13 @@ namespace ObroVik.PSDKSupport
 
         #region Event Handlers
         /// <summary>
-        /// Runs on every Ready raise. Repeated raises add the handlers again and start another
-        /// restart coroutine.
+        /// Runs on the first Ready raise only, so the handlers and the restart coroutine are set
+        /// up once.
         /// </summary>
         private void ReadyApplication(object sender, EventArgs args)
         {
             UnityEngine.Debug.Log("PSDK Test::Readying Application");
+            PSDK.Ready -= ReadyApplication;
             PSDK.NewSessionRequested += HandleNewSession;
             PSDK.RestartRequested += HandleRestart;
 

@@ -148,9 +148,6 @@ namespace ObroVik.PSDKSupport
         /// </summary>
         protected override void HandleDestroying()
         {
-            if (!IsReady)
-                return;
-
             UnityEngine.Debug.Log("PSDK::Removing Listeners");
             UnityEngine.Debug.Log("\tEvent System::" + (EventSystem != null ? "Exists" : "Missing"));
 
@@ -159,11 +156,14 @@ namespace ObroVik.PSDKSupport
 
             EventSystem.pauseGameMusicEvent -= HandlePauseMusicEvent;
             EventSystem.onPsdkReady -= HandleReady;
+            EventSystem.onResumeEvent -= HandleFirstResume;
             EventSystem.onResumeEvent -= HandleResume;
             EventSystem.onLocationLoadedEvent -= HandleLocationLoaded;
             EventSystem.onLocationFailedEvent -= HandleLocationFailed;
 
-            this.DisposeServices();
+            // Services exist only while ready; a restart has already disposed them.
+            if (IsReady)
+                this.DisposeServices();
         }
 
         /// <summary>

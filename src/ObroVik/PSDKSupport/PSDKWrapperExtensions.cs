@@ -57,7 +57,7 @@ namespace ObroVik.PSDKSupport
             {
                 if (service == null)
                 {
-                    UnityEngine.Debug.LogWarningFormat("PSDK::Missing Service::{0}", service.GetType().Name);
+                    UnityEngine.Debug.LogWarning("PSDK::Missing Service");
                     continue;
                 }
                 // Each service gets exactly one call, either Initialize or Dispose, for the given

@@ -159,7 +159,7 @@ namespace TabTale.Plugins.PSDK
 					const int timeout = 7; // we are insisting to give it some time , if it doesnt respond dont wait for it.
 		
 					DateTime loadingStart = DateTime.Now;
-					WWW www = new WWW (filePath);
+					using WWW www = new WWW (filePath);
 
 					// Busy-waits, blocking the calling thread until the request finishes or the
 					// timeout trips.
