@@ -380,6 +380,7 @@ public class JobTests : GameTest
     [Fact]
     public void Job12_DebugPanelStopsTimeAndPaysOut()
     {
+        TutorialSeen();
         StartGame();
         Assert.Equal("v1.0.1", Text("HUD/Version"));
         Click("DebugOpenButton");
@@ -395,6 +396,20 @@ public class JobTests : GameTest
         Click("DebugPanel/CloseButton");
         Assert.Equal(1, Time.timeScale);
         Assert.True(Shown("DebugOpenButton") && !Shown("DebugPanel"));
+
+        // The reloaded scene resumes the level; its next video hint counts once, with no second
+        // count from the old HUD.
+        Open("Club Sandwich");
+        Click("GameHud/HintButton");
+        Click("HintDialog/VideoLetterButton");
+        RunUntilAdCloses();
+        Click("DebugOpenButton");
+        Click("DebugPanel/RestartButton");
+        EngineHost.Run(2);
+        Click("GameHud/HintButton");
+        Click("HintDialog/VideoLetterButton");
+        RunUntilAdCloses();
+        Assert.Equal(2, PlayerPrefs.GetInt("Level_0_RewardedHints"));
     }
 
     [Fact]

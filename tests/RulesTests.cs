@@ -263,7 +263,7 @@ public class RulesTests : GameTest
         Assert.False(EngineHost.QuitRequested);
         MessagePanel.DismissExternal();
 
-        Click("SettingsDialog/MoreAppsButton");
+        Click("SettingsDialog/IosMoreAppsButton");
         Back();
         Assert.True(Shown("HUD/SettingsDialog"));
         EngineHost.Run(1.5f);

@@ -188,6 +188,7 @@ namespace ObroVik {
 
          AllowToggleSounds = true;
 
+         subscribedPSDK = PSDK;
          PSDK.Ready += new EventHandler(PSDK_Ready);
       }
 
@@ -330,29 +331,18 @@ namespace ObroVik {
          PSDK.ResumeRequested += new EventHandler(HandleResumeRequested);
          // The flag is polled by HandleRestartRequested, which reloads the first scene outside
          // this event callback.
-         PSDK.RestartRequested += (object sender, EventArgs args) => {
-            restartRequested = true;
-         };
+         PSDK.RestartRequested += HandleRestartEvent;
 
          // The gold timer is paused for as long as an interstitial or ChartBoost ad covers the
          // game, and resumed when it closes.
-         PSDK.AdvertDisplay.InterstitialRequested += (object sender, EventArgs args) => {
-            puzzleManager.GoldTimer.Pause(true);
-         };
-         PSDK.AdvertDisplay.InterstitialClosed += (object sender, EventArgs args) => {
-            puzzleManager.GoldTimer.Pause(false);
-         };
-         PSDK.AdvertDisplay.ChartBoostRequested += (object sender, EventArgs args) => {
-            puzzleManager.GoldTimer.Pause(true);
-         };
-         PSDK.AdvertDisplay.ChartBoostClosed += (object sender, EventArgs args) => {
-            puzzleManager.GoldTimer.Pause(false);
-         };
+         PSDK.AdvertDisplay.InterstitialRequested += PauseGoldTimer;
+         PSDK.AdvertDisplay.InterstitialClosed += ResumeGoldTimer;
+         PSDK.AdvertDisplay.ChartBoostRequested += PauseGoldTimer;
+         PSDK.AdvertDisplay.ChartBoostClosed += ResumeGoldTimer;
          // The daily bonus is only offered after an ad closes, so its dialog never opens
          // underneath an ad.
-         PSDK.AdvertDisplay.AdvertClosed += (object sender, AdvertArgs args) => {
-            AttemptDailyBonus();
-         };
+         PSDK.AdvertDisplay.AdvertClosed += HandleAdvertClosed;
+         psdkHandlersAdded = true;
          PSDK.AdvertDisplay.ShowChartBoost();
 
          // Each cancel check suppresses the banner while it returns true: in the main menu, and
@@ -377,6 +367,22 @@ namespace ObroVik {
          // purchase or restore.
          CheckNoAds();
          CheckRecipeUnlock();
+      }
+
+      void HandleRestartEvent(object sender, EventArgs args) {
+         restartRequested = true;
+      }
+
+      void PauseGoldTimer(object sender, EventArgs args) {
+         puzzleManager.GoldTimer.Pause(true);
+      }
+
+      void ResumeGoldTimer(object sender, EventArgs args) {
+         puzzleManager.GoldTimer.Pause(false);
+      }
+
+      void HandleAdvertClosed(object sender, AdvertArgs args) {
+         AttemptDailyBonus();
       }
 
       private void AttemptDailyBonus() {
@@ -438,11 +444,12 @@ namespace ObroVik {
          _restorePurachasesButton = buttons.FirstOrDefault(element => element.name == "RestorePurchases");
          // Restore Purchases is hidden on Android and shown on every other platform.
          _restorePurachasesButton.gameObject.SetActive(Application.platform != RuntimePlatform.Android);
-         iosShareImage.SetActive(false);
-         googleShareImage.SetActive(true);
+         bool ios = Application.platform == RuntimePlatform.IPhonePlayer;
+         iosShareImage.SetActive(ios);
+         googleShareImage.SetActive(!ios);
 
-         googleSettingsButton2.SetActive(true);
-         iosSettingsButtons2.SetActive(false);
+         googleSettingsButton2.SetActive(!ios);
+         iosSettingsButtons2.SetActive(ios);
       }
 
       void SetSettingToggles() {
@@ -674,6 +681,43 @@ namespace ObroVik {
       }
 
       private bool restartRequested;
+      private bool psdkHandlersAdded;
+      private PSDKWrapper subscribedPSDK;
+
+      /// <summary>
+      /// The PSDK wrapper and its services outlive the scene, so a reloaded scene's HUD must not
+      /// leave its handlers on them. At quit the wrapper may be destroyed first, and reading PSDK
+      /// would then make a new one.
+      /// </summary>
+      public override void OnDestroy() {
+         base.OnDestroy();
+         if (subscribedPSDK == null) {
+            return;
+         }
+         PSDK.Ready -= PSDK_Ready;
+         if (!psdkHandlersAdded) {
+            return;
+         }
+         PSDK.UpdateMusicStateRequested -= HandleMusicStateChangeRequest;
+         PSDK.RVDisplay.Viewed -= HandleRewardedVideoWatched;
+         PSDK.RVDisplay.Failed -= HandleRewardedVideoFailed;
+         PSDK.NewSessionRequested -= HandleNewSessionRequested;
+         PSDK.ResumeRequested -= HandleResumeRequested;
+         PSDK.RestartRequested -= HandleRestartEvent;
+         PSDK.AdvertDisplay.InterstitialRequested -= PauseGoldTimer;
+         PSDK.AdvertDisplay.InterstitialClosed -= ResumeGoldTimer;
+         PSDK.AdvertDisplay.ChartBoostRequested -= PauseGoldTimer;
+         PSDK.AdvertDisplay.ChartBoostClosed -= ResumeGoldTimer;
+         PSDK.AdvertDisplay.AdvertClosed -= HandleAdvertClosed;
+         PSDK.BannerSpace.RemoveCancel(CancelInMainMenu);
+         PSDK.BannerSpace.RemoveCancel(CancelInFirstWorld);
+         if (isShopRegistered) {
+            PSDK.Shop.RestoreSucceeded -= RestoreSuccess;
+            PSDK.Shop.RestoreFailed -= Shop_RestoreFailed;
+            PSDK.Shop.RestoreRequested -= Shop_RestoreRequested;
+            PSDK.Shop.PurchaseSucceeded -= Shop_PurchaseSucceeded;
+         }
+      }
 
       IEnumerator HandleRestartRequested() {
          while (!restartRequested) {
@@ -781,8 +825,8 @@ namespace ObroVik {
          }
 
          SetSettingToggles();
-         // Music plays when it is switched on, or when the PSDK is not ready. Only a switch-off
-         // with a ready PSDK is logged and stops the music.
+         // PlayMusic runs when music is switched on, or when the PSDK is not ready, and stops the
+         // music itself when it is off. Only a switch-off with a ready PSDK is logged.
          if (!PSDK.CheckReady() || isChecked) {
             var level_cat = IsInMenu() ? "Menu" : puzzleManager.Level.Recipe.Category;
             audioManager.PlayMusic(level_cat);

@@ -48,6 +48,10 @@ namespace ObroVik.PSDKSupport {
 			_cancel_requests.Add (cancel);
 		}
 
+		public void RemoveCancel(RequestBannerCancel cancel) {
+			_cancel_requests.Remove (cancel);
+		}
+
 		/// <summary>
 		/// Hides the banner now and registers a callback that always returns true. Later Show
 		/// calls, including those after an advert closes, then only hide the banner.
