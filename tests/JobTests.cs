@@ -2,6 +2,7 @@
 using System.Linq;
 using LanmeZa;
 using ObroVik;
+using ObroVik.ScriptableData;
 using ObroVik.WordSandwich.Data;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
@@ -207,6 +208,20 @@ public class JobTests : GameTest
     public void Job07_ShopPricesUnpaidPurchaseLockedRecipeAndOwnedItems()
     {
         StartGame();
+        var noAds = StoreData.Instance.FindItemByName("NoAds");
+        string listed = noAds.GoogleURL;
+        noAds.GoogleURL = "com.wordgame.unlisted";
+        try
+        {
+            Click("MenuHud/ShopButton");
+            Assert.False(Enabled("Shop/NoAdsButton"));
+            Click("Shop/CloseButton");
+        }
+        finally
+        {
+            noAds.GoogleURL = listed;
+        }
+
         Click("MenuHud/ShopButton");
         Assert.True(Shown("HUD/Shop"));
         Assert.Equal("1.99 USD", Text("Shop/Coins1/Price"));
@@ -435,6 +450,9 @@ public class JobTests : GameTest
         Click("DebugPanel/CloseButton");
         EngineHost.Run(1.5f);
         Assert.Contains("Flow: END SWITCH LEVEL", Log);
+        Assert.Equal(backdrops, Commands.Find<Transform>("Background").childCount);
+        Click("GameHud/HomeButton");
+        EngineHost.Run(1.5f);
         Assert.Equal(backdrops, Commands.Find<Transform>("Background").childCount);
     }
 

@@ -194,6 +194,9 @@ public class RulesTests : GameTest
         Assert.Equal(40, score.PreviousScore);
         Assert.Equal(0, score.BestScore);
         Assert.Equal(6, updates);
+        score.GiveScore(5);
+        Assert.Equal(5, score.AccumulatedScore);
+        Assert.Equal(17, score.TotalAccumulatedScore);
     }
 
     [Fact]

@@ -23,7 +23,7 @@ namespace ObroVik {
             get { return accumulatedScore; }
         }
         public int TotalAccumulatedScore {
-            get { return accumulatedScore; }
+            get { return totalAccumulatedScore; }
         }
         public int PreviousScore {
             get { return previousScore; }

@@ -62,7 +62,7 @@ namespace ObroVik
                     TouchMoveDist(v, h);
                     TouchMovePos(cp.x, cp.y);
                 }
-                else if (t.phase == TouchPhase.Ended)
+                else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
                 {
                     cp = t.position;
                     TouchStop();

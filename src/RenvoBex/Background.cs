@@ -98,13 +98,13 @@ namespace RenvoBex {
                     // Both tweens last changeBgTime, so the completion callback on the outgoing
                     // one also marks the incoming one as centred at 0.
                     LTDescr descr = LeanTween.moveX(current, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
-                    LeanTween.moveX(next, 0f, changeBgTime);
+                    LeanTween.moveX(next, 0f, changeBgTime).setEase(wipeCurve);
                     descr.setOnComplete(SwitchLevelStep2);
                     break;
                 case PositionIndex.Up:
                 case PositionIndex.Down:
                     LTDescr descr2 = LeanTween.moveY(current, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
-                    LeanTween.moveY(next, 0f, changeBgTime);
+                    LeanTween.moveY(next, 0f, changeBgTime).setEase(wipeCurve);
                     descr2.setOnComplete(SwitchLevelStep2);
                     break;
             }
@@ -131,6 +131,9 @@ namespace RenvoBex {
         }
 
         public override void OnRunExit() {
+            // The background on screen gives way to a new first one.
+            Destroy(isCurrentBg1 ? bg1 : bg2);
+            isCurrentBg1 = true;
             SelectBackground(true);
         }
 

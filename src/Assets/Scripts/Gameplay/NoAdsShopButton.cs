@@ -39,8 +39,9 @@ namespace Assets.Scripts.Gameplay
             // Owning either NoAds or AllRecipes counts as bought, so the button stays disabled for
             // both.
             var isPurchased = PSDK.Shop.CheckPurchased(NoAds) || PSDK.Shop.CheckPurchased(AllRecipes);
-            // Runs after the price step so a purchase overrides the enable from a valid price.
-            Button.interactable = !isPurchased;
+            // Runs after the price step: the button takes taps only with a valid price and no
+            // purchase.
+            Button.interactable = price.Valid && !isPurchased;
             return this;
         }
 
@@ -54,7 +55,7 @@ namespace Assets.Scripts.Gameplay
         void EnableElements(bool value)
         {
             PsdkUtils.NativeLog("NoAds::Enable::" + value);
-            // Overwritten in Initialize by the purchase check.
+            // Initialize sets it again once the purchase is checked.
             Button.interactable = value;
             CostDisplay.gameObject.SetActive(value);
             InvalidOperationDisplay.gameObject.SetActive(!value);
