@@ -149,6 +149,9 @@ public abstract class GameTest : IDisposable
 
     protected static int EventCount(string name) => PsdkHost.Events.Count(e => e.name == name);
 
+    /// <summary>Log lines that start with the text.</summary>
+    protected int LogCount(string start) => Log.Split('\n').Count(l => l.StartsWith(start));
+
     /// <summary>A zip holding one text file, as a game-level-data bundle.</summary>
     protected static byte[] ZipOf(string name, string content)
     {

@@ -381,15 +381,15 @@ public class JobTests : GameTest
         Commands.Run("sdk music-play");
         Assert.Contains("Audio Manager::Resuming Music::Breakfast", Log);
 
-        int wakes = Log.Split('\n').Count(l => l.StartsWith("HUD Manager::Waking Up"));
+        int wakes = LogCount("HUD Manager::Waking Up");
         Commands.Run("sdk restart");
         EngineHost.Run(2);
-        Assert.Equal(wakes + 1, Log.Split('\n').Count(l => l.StartsWith("HUD Manager::Waking Up")));
+        Assert.Equal(wakes + 1, LogCount("HUD Manager::Waking Up"));
         Assert.Equal("PAN", Text("GameHud/LeftWord"));
-        int closes = Log.Split('\n').Count(l => l.StartsWith("PSDK::Display::Closed"));
+        int closes = LogCount("PSDK::Display::Closed");
         Click("GameHud/HomeButton");
         EngineHost.Run(1.5f);
-        Assert.Equal(closes + 1, Log.Split('\n').Count(l => l.StartsWith("PSDK::Display::Closed")));
+        Assert.Equal(closes + 1, LogCount("PSDK::Display::Closed"));
     }
 
     [Fact]
