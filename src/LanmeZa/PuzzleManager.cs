@@ -149,7 +149,7 @@ public class PuzzleManager : TTBehaviour
             letterButton.SetLetter( letter );
             // The first 8 letters go on the first option line and the rest on the second; index 10
             // lands in the second line.
-            if ( index < 8 )
+            if ( index < GeneratePuzzleLetters.LineSize )
             {
                 optionLine1.AssignLetter( instance, index );
             }
@@ -158,7 +158,7 @@ public class PuzzleManager : TTBehaviour
                 optionLine2.AssignLetter( instance, index );
             }
             // A '-' marks a slot with no letter; its button is kept in the list but hidden.
-            letterButton.gameObject.SetActive( letter != '-' );
+            letterButton.gameObject.SetActive( letter != GameLevel.EmptyChar );
             letterButton.defaultHolder.UpdateErased( false );
             activeLetters.Add( instance );
         }
@@ -201,24 +201,23 @@ public class PuzzleManager : TTBehaviour
         for( int index = 0; index < boughtLetters.Length; index++ )
         {
             // In the bought-letters string, '-' means no letter was bought at that position.
-            if( boughtLetters[ index ] != '-' )
+            if( boughtLetters[ index ] != GameLevel.EmptyChar )
             {
                 SetButtonAsOwned( boughtLetters[ index ], index );
             }
         }
     }
 
-    private void UpdateProgressBar(int puzzle)
+    private void UpdateProgressBar(int puzzleIndex)
     {
-        float actualProgress = (float)puzzle;
         // Progress is the solved share of the level; with 3 of 12 puzzles the bar is a quarter of
         // the width measured at start.
-        float progress = actualProgress / Level.TotalPuzzles;
+        float progress = (float)puzzleIndex / Level.TotalPuzzles;
         var sizeDelta = this.topBarRectTransform.sizeDelta;
         sizeDelta.x = progress * fullBarWitdh;
         topBarRectTransform.sizeDelta = sizeDelta;
         worldNameText.text = Level.Name;
-        worldProgressText.text = GenerateLevelString.Progress(Level, puzzle);
+        worldProgressText.text = GenerateLevelString.Progress(Level, puzzleIndex);
     }
 
     public void ClearWord()
@@ -375,23 +374,23 @@ public class PuzzleManager : TTBehaviour
         }
         GetComponent<Assets.Scripts.Gameplay.HintAnimationProcess>().Dispose();
         TTBehaviour.levelsManager.UpdateTotalSolved();
-        PuzzleType um = GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.Normal;
-        if( um == PuzzleType.Gold )
+        PuzzleType puzzleType = GoldTimer.TimeLeft > 0 ? PuzzleType.Gold : PuzzleType.Normal;
+        if( puzzleType == PuzzleType.Gold )
         {
             PSDK.Analytics.Log_time_limit_bonus_success( Level.CurrentPuzzle.GetWordCombination() );
         }
-        int num = GeneralGameData.CalculatePuzzleReward( um, Level.State );
-        UpdateSolvedDisplay.Perform( this, um, num );
+        int reward = GeneralGameData.CalculatePuzzleReward( puzzleType, Level.State );
+        UpdateSolvedDisplay.Perform( this, puzzleType, reward );
         RewardedHints.Reset( Level );
-        EarnCurrency( num );
-        if( um == PuzzleType.Gold )
+        EarnCurrency( reward );
+        if( puzzleType == PuzzleType.Gold )
         {
             PlaySound( "bigger_confetti_sucess_for_golden_word_completion" );
         }
         GoldTimer.Stop();
         levelUnlockDialogPending = TTBehaviour.levelsManager.CheckCanUnlockLevels();
         ActivateGameHideMask();
-        if( num > 0 )
+        if( reward > 0 )
         {
             ActivateCoinAnimation(true);
         }
@@ -699,8 +698,8 @@ public class PuzzleManager : TTBehaviour
     {
         Debug.Log("Puzzle Manager::Buying Letter");
         ScriptableGeneralData data = TTBehaviour.dataHolder.currentGeneralData;
-        int num = data.CalculateLetterCost( Level );
-        if( !CanAffordCurrency( num ) )
+        int letterCost = data.CalculateLetterCost( Level );
+        if( !CanAffordCurrency( letterCost ) )
         {
             HudManager.Shop.ShowFrom( "missing_coins_for_hint" );
             PSDK.Analytics.LogHintMenuClick( "letter_coins_not_affordable", Level.CurrentPuzzle.GetWordCombination() );
@@ -710,9 +709,9 @@ public class PuzzleManager : TTBehaviour
         // Payment comes after the affordability check and after the dialog closes; if coins are
         // short the shop opens and nothing is spent.
         PlaySound( "clue" );
-        PayCurrency( num );
-        GameObject gameObject = FindHolderToReplace();
-        LetterButton letterButton = gameObject.GetComponentInChildren<LetterButton>();
+        PayCurrency( letterCost );
+        GameObject holderObject = FindHolderToReplace();
+        LetterButton letterButton = holderObject.GetComponentInChildren<LetterButton>();
         // A wrong letter in the chosen holder is sent back to the blackboard first, and its move
         // undone, so the bought letter can take its place.
         if( letterButton != null )
@@ -721,7 +720,7 @@ public class PuzzleManager : TTBehaviour
             letterButton.text.gameObject.SetActive( false );
             letterButton.SetHolderDefault();
         }
-        int index = word.letterHolders.IndexOf( gameObject );
+        int index = word.letterHolders.IndexOf( holderObject );
         char letterAt = Puzzle.GetLetterAt( index );
         SetButtonAsOwned( letterAt, index );
         Level.SetRevealed( index );

@@ -61,8 +61,7 @@ namespace LanmeZa
                 Level level = data.LevelList[index];
                 // The level's position in LevelList is passed in, so reordering the asset changes
                 // what each level receives.
-                var element = new GameLevel(index, level);
-                output.Add(element);
+                output.Add(new GameLevel(index, level));
             }
 
             return output;
@@ -97,8 +96,7 @@ namespace LanmeZa
         {
             // First throws when no level qualifies, so check CheckCanUnlockLevels first. Each call
             // unlocks only the earliest qualifying level.
-            var level = Levels.First(element => element.CanBeUnlocked(TotalSolved));
-            return level.Unlock();
+            return Levels.First(element => element.CanBeUnlocked(TotalSolved)).Unlock();
         }
 
         public void UnlockAll()

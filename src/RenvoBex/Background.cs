@@ -35,14 +35,14 @@ namespace RenvoBex {
         public void SelectBackground(bool isFirstTime = false) {
             // The first pick is always prefab 5, so the list needs at least six entries. Later
             // picks are random over the whole list.
-            int temp = isFirstTime ? 5 : Random.Range(0, backgroundPrefabs.Count);
+            int prefabIndex = isFirstTime ? 5 : Random.Range(0, backgroundPrefabs.Count);
             // Avoids repeating the current background. With 6 prefabs and current 5, a roll of 5
             // becomes 6 and then wraps to 0.
-            if (temp == currentIndex) {
-                temp++;
+            if (prefabIndex == currentIndex) {
+                prefabIndex++;
             }
-            if (temp == backgroundPrefabs.Count) {
-                temp = 0;
+            if (prefabIndex == backgroundPrefabs.Count) {
+                prefabIndex = 0;
             }
             // The int overload excludes the upper bound, so 0 to 3 covers all four PositionIndex
             // values.
@@ -68,11 +68,11 @@ namespace RenvoBex {
                     break;
             }
             if (isFirstTime) {
-                bg1 = Instantiate(backgroundPrefabs[temp], Vector3.zero, Quaternion.identity) as GameObject;
+                bg1 = Instantiate(backgroundPrefabs[prefabIndex], Vector3.zero, Quaternion.identity) as GameObject;
             } else if (isCurrentBg1) {
-                bg2 = Instantiate(backgroundPrefabs[temp], nextPosition, Quaternion.identity) as GameObject;
+                bg2 = Instantiate(backgroundPrefabs[prefabIndex], nextPosition, Quaternion.identity) as GameObject;
             } else {
-                bg1 = Instantiate(backgroundPrefabs[temp], nextPosition, Quaternion.identity) as GameObject;
+                bg1 = Instantiate(backgroundPrefabs[prefabIndex], nextPosition, Quaternion.identity) as GameObject;
             }
 
             // Only the background just instantiated gets parented: bg1 on the first call or when
@@ -83,7 +83,7 @@ namespace RenvoBex {
                 bg2.transform.SetParent(transform);
             }
             isFirstTime = false;
-            currentIndex = temp;
+            currentIndex = prefabIndex;
         }
 
         public void SwitchLevel() {
@@ -97,15 +97,15 @@ namespace RenvoBex {
                 case PositionIndex.Right:
                     // Both tweens last changeBgTime, so the completion callback on the outgoing
                     // one also marks the incoming one as centred at 0.
-                    LTDescr descr = LeanTween.moveX(current, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
+                    LTDescr exitTweenX = LeanTween.moveX(current, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
                     LeanTween.moveX(next, 0f, changeBgTime).setEase(wipeCurve);
-                    descr.setOnComplete(SwitchLevelStep2);
+                    exitTweenX.setOnComplete(SwitchLevelStep2);
                     break;
                 case PositionIndex.Up:
                 case PositionIndex.Down:
-                    LTDescr descr2 = LeanTween.moveY(current, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
+                    LTDescr exitTweenY = LeanTween.moveY(current, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
                     LeanTween.moveY(next, 0f, changeBgTime).setEase(wipeCurve);
-                    descr2.setOnComplete(SwitchLevelStep2);
+                    exitTweenY.setOnComplete(SwitchLevelStep2);
                     break;
             }
         }

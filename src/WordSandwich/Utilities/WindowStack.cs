@@ -54,13 +54,13 @@ namespace WordSandwich.Utilities
         public static GameObject Pop(GameObject window)
         {
             Debug.LogFormat("Window Stack::Popping::{0}", window.name);
-            var exists = _items.FirstOrDefault(element => element == window);
-            if (exists == null)
+            var found = _items.FirstOrDefault(element => element == window);
+            if (found == null)
             {
                 throw new NullReferenceException("Window does not exist on stack for popping::" + window.name);
             }
             _items.Remove(window);
-            return exists;
+            return found;
         }
 		
         /// <summary>

@@ -11,7 +11,7 @@ namespace ObroVik.Core.Utilities
         /// <summary>
         /// MinutesMax in seconds: 300 × 60 = 18000.
         /// </summary>
-        public const int SecondsMax = 60 * 300;
+        public const int SecondsMax = 60 * MinutesMax;
         
         public int SessionSeconds;
         public int TotalSeconds;

@@ -64,7 +64,7 @@ namespace ObroVik.WordSandwich.Components {
         void EnableButton(StoreItem item, Price price) {
             PsdkUtils.NativeLog("Coin Purchase Button::Enabling::" + QualifiedName);
             EnableElements(true);
-            CostDisplay.text = string.Format("{0}", price.Coin);
+            CostDisplay.text = price.Coin;
             // The NoAds badge shows only while ads are enabled, matching the item variant chosen
             // in QualifiedName.
             NoAds.SetActive(!PSDK.Shop.AdsDisabled);

@@ -6,7 +6,6 @@ using ObroVik.Core.Utilities;
 using ObroVik.WordSandwich.Data;
 using ObroVik.WordSandwich.Utilities;
 using UnityEngine;
-using ObroVik.WordSandwich.Utilities;
 
 
 namespace ObroVik.WordSandwich.Data {
@@ -113,9 +112,9 @@ namespace ObroVik.WordSandwich.Data {
         }
 
         public int RevealRandomLetter() {
-            var result = BoughtLetters.GenerateIndexList('-').GetRandom();
+            var index = BoughtLetters.GenerateIndexList(EmptyChar).GetRandom();
            // Returns the revealed position so the caller can update that slot.
-           return SetRevealed(result);
+           return SetRevealed(index);
         }
         public int SetRevealed(int index) {
             // The real letter at that position replaces the placeholder, and the result is saved
@@ -159,18 +158,18 @@ namespace ObroVik.WordSandwich.Data {
         int UpdateCorrectLetters(LetterHolderLists list) {
             var count = 0;
             var word = CurrentPuzzle.CenterWord.ToLower();
-            var reference = LanmeZa.PuzzleManager.Instance.word;
-            var available_list = list.Correct.Where(element => element.State == LanmeZa.LetterButton.LetterState.InWord);
-            foreach(var item in available_list){
+            var word_holder = LanmeZa.PuzzleManager.Instance.word;
+            var in_word_letters = list.Correct.Where(element => element.State == LanmeZa.LetterButton.LetterState.InWord);
+            foreach(var item in in_word_letters){
                 var holder = item.Owner.GetComponent<LanmeZa.LetterButton>().holder;                
                 // The holder must be in letterHolders; an index of -1 would make the word lookup
                 // throw.
-                var holder_index = reference.letterHolders.IndexOf(holder.gameObject);
+                var holder_index = word_holder.letterHolders.IndexOf(holder.gameObject);
                 var word_letter = word[holder_index];
                 // A letter already sitting at its matching position in the centre word is left
                 // alone and not counted.
                 if(word_letter == item.Letter[0]){
-                    continue;;
+                    continue;
                 }          
                 count++;
                 item.State = LanmeZa.LetterButton.LetterState.InWord;
@@ -227,9 +226,9 @@ namespace ObroVik.WordSandwich.Data {
         }
         string GenerateBoughtLetters() {
             // One '-' per letter of the centre word: "bread" gives "-----".
-            var str = string.Empty.PadRight(CurrentPuzzle.CenterWord.Length, EmptyChar);
-            SaveLevel.BoughtLetters(this, str);
-            return str;
+            var letters = string.Empty.PadRight(CurrentPuzzle.CenterWord.Length, EmptyChar);
+            SaveLevel.BoughtLetters(this, letters);
+            return letters;
         }
     }
 }

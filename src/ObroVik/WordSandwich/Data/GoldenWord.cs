@@ -7,7 +7,6 @@ using ObroVik.WordSandwich.Utilities;
 using LanmeZa;
 using ObroVik;
 using ObroVik.WordSandwich;
-using ObroVik.WordSandwich.Utilities;
 using ObroVik.Core.Extensions;
 using UnityEngine;
 using UnityEngine.UI;

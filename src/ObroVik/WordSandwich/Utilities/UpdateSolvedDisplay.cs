@@ -14,8 +14,8 @@ namespace ObroVik.WordSandwich.Utilities {
             manager.combo2WordText.text = puzzle.CenterWord;
             manager.combo2Word2Text.text = puzzle.RightWord;
             // A replayed (completed) level pays nothing, so no reward is shown.
-            var text = winType == PuzzleType.Gold ? "Golden word! +{0}" : "+{0}";
-            manager.WinText.text = reward > 0 ? string.Format(text, reward) : "Solved!";
+            var format = winType == PuzzleType.Gold ? "Golden word! +{0}" : "+{0}";
+            manager.WinText.text = reward > 0 ? string.Format(format, reward) : "Solved!";
             manager.puzzleRewardCoinsImage.SetActive(reward > 0);
             manager.puzzleSolvedDialog.SetActive(true);
         }
