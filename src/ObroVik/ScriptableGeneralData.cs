@@ -37,16 +37,14 @@ namespace ObroVik
         /// </summary>
         public int CalculateWordCost(GameLevel level)
         {
-            var value = level.HiddenLettersCount * hintCoinBaseCost;
-            return System.Math.Min(value, maxHintCoinCost);
+            return System.Math.Min(level.HiddenLettersCount * hintCoinBaseCost, maxHintCoinCost);
         }
         
         public int CalculateLetterCost(GameLevel level)
         {
             // Grows by one increment per revealed letter with no cap: 0 revealed costs 10, and 3
             // revealed cost 40.
-            var value = hintCoinBaseCost + level.RevealedLettersCount * hintCoinIncrementalCost;
-            return value;
+            return hintCoinBaseCost + level.RevealedLettersCount * hintCoinIncrementalCost;
         }
         
         public int CalculatePuzzleReward(PuzzleType win_type, LevelStateType level_state)

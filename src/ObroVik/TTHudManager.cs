@@ -120,8 +120,7 @@ namespace ObroVik {
          if(panel == null) {
             return false;
          }
-         NetworkCheck check = _instance.NetworkCheck;
-         if(check.Status == NetworkStatus.Connected) {
+         if(_instance.NetworkCheck.Status == NetworkStatus.Connected) {
             return false;
          }
          panel.SetActive(true);
@@ -302,14 +301,12 @@ namespace ObroVik {
          // levels the total is zero and the fill ratio is not a finite number.
          int i_total = levelsManager.Levels.Count * 10;
          int i_solved = levelsManager.TotalSolved;
-         string total = i_total.ToString();
-
-         totalSolvedText.text = string.Format("{0}/{1}", i_solved, total);
+         totalSolvedText.text = string.Format("{0}/{1}", i_solved, i_total);
          // The fill ratio scales the bar width captured in Start; 30 of 120 solved draws the bar
          // at a quarter of its full width.
-         float step = (float)i_solved / (float)i_total;
+         float fillRatio = (float)i_solved / i_total;
          Vector2 solved_size = solvedBar.sizeDelta;
-         solved_size[0] = step * _solvedBarMax;
+         solved_size[0] = fillRatio * _solvedBarMax;
          solvedBar.sizeDelta = solved_size;
       }
 

@@ -67,8 +67,8 @@ namespace ObroVik {
             if (index < 1 || index > 6) {
                 return -1;
             } else {
-                string prefixTemp = "Level" + (index) + "_";
-                return TTPlayerPrefs.GetInt(prefixTemp + "AccumulatedScore", 0);
+                string indexPrefix = "Level" + (index) + "_";
+                return TTPlayerPrefs.GetInt(indexPrefix + "AccumulatedScore", 0);
             }
         }
 

@@ -10,11 +10,11 @@ namespace ObroVik
     {
         #region Touch State With User Input
         /// <summary>
-        /// lp is the touch position from the previous frame and cp is the current one. Both are in
-        /// screen pixels.
+        /// lastPosition is the touch position from the previous frame and currentPosition is the
+        /// current one. Both are in screen pixels.
         /// </summary>
-        private Vector3 lp;
-        private Vector3 cp;
+        private Vector3 lastPosition;
+        private Vector3 currentPosition;
         #endregion
 
         #region Touch API Interface
@@ -44,27 +44,27 @@ namespace ObroVik
             // Only one-finger touches are handled. Two or more fingers are ignored entirely.
             if (Input.touchCount == 1)
             {
-                var t = Input.GetTouch(0);
-                if (t.phase == TouchPhase.Began)
+                var touch = Input.GetTouch(0);
+                if (touch.phase == TouchPhase.Began)
                 {
-                    lp = t.position;
-                    cp = t.position;
+                    lastPosition = touch.position;
+                    currentPosition = touch.position;
                     TouchStart();
                 }
-                else if (t.phase == TouchPhase.Moved)
+                else if (touch.phase == TouchPhase.Moved)
                 {
-                    cp = t.position;
-                    var v = cp.x - lp.x;
-                    var h = cp.y - lp.y;
-                    // lp moves to the current position so the next delta covers just one frame.
-                    // Moving from 100 to 130 gives v = 30.
-                    lp = cp;
-                    TouchMoveDist(v, h);
-                    TouchMovePos(cp.x, cp.y);
+                    currentPosition = touch.position;
+                    var dx = currentPosition.x - lastPosition.x;
+                    var dy = currentPosition.y - lastPosition.y;
+                    // lastPosition moves to the current position so the next delta covers just one
+                    // frame. Moving from 100 to 130 gives dx = 30.
+                    lastPosition = currentPosition;
+                    TouchMoveDist(dx, dy);
+                    TouchMovePos(currentPosition.x, currentPosition.y);
                 }
-                else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+                else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
-                    cp = t.position;
+                    currentPosition = touch.position;
                     TouchStop();
                 }
             }
