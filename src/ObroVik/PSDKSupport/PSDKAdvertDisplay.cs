@@ -100,18 +100,17 @@ namespace ObroVik.PSDKSupport {
 				return HandleNotReady ("PSDK");
 			}
 
-			string v_location = type.GetLocationString ();
-			bool v_ready = CheckLocationReady (v_location);
-			if (!v_ready) {
+			string location = type.GetLocationString ();
+			if (!CheckLocationReady (location)) {
 				return HandleNotReady ("Location");
 			}
 	
 			PsdkUtils.NativeLog ("PSDK::Display::Attempt Showing::" + type);
 
-			PSDK.CrashMonitor.AddLocationCrumb (v_location);
-			_service.ReportLocation (v_location);
+			PSDK.CrashMonitor.AddLocationCrumb (location);
+			_service.ReportLocation (location);
 			// A result of 0 from Show is treated as a failure to show.
-			long result = _service.Show (v_location);
+			long result = _service.Show (location);
 			if (result == 0) {
 				return HandleNotReady ("Location Service");
 			}

@@ -70,20 +70,20 @@ namespace ObroVik.PSDKSupport {
 		public void LogLevelStartWorld(int world_id, int level_id, string word_combination) {
 			// Ids are zero-based and reported one-based. For example, world 0 and level 2 give the
 			// key level_start_world_1 and the field level_3.
-			string world_key = "level_" + (level_id + 1);
+			string level_key = "level_" + (level_id + 1);
 
 			Dictionary<string, string> data = new Dictionary<string, string> ();
-			data.Add (world_key, word_combination);
+			data.Add (level_key, word_combination);
 
 			string key = "level_start_world_" + (world_id + 1);
 			Send (key, data, PSDKAnalyticsType.Untimed);
 		}
 
 		public void LogLevelCompletedWorld(int world_id, int level_id, string word_combination) {
-			string world_key = "level_" + (level_id + 1);
+			string level_key = "level_" + (level_id + 1);
 
 			Dictionary<string, string> data = new Dictionary<string, string> ();
-			data.Add (world_key, word_combination);
+			data.Add (level_key, word_combination);
 			
 			string key = "level_completed_world_" + (world_id + 1);
 			Send (key, data, PSDKAnalyticsType.Untimed);
@@ -96,20 +96,20 @@ namespace ObroVik.PSDKSupport {
 			Send ("hint_menu_clicks", data, PSDKAnalyticsType.Untimed);
 		}
 
-		public void LogHintButtonClickedInWorld(int level_id, int word_id, int coins) {
+		public void LogHintButtonClickedInWorld(int world_id, int level_id, int coins) {
 			// Coins are rounded down to a multiple of 10 and capped as a bucket. For example, 1237
 			// gives "1230" and 2015 gives "2000+".
 			int rounded_coins = coins - coins % 10;
 			string coins_value = rounded_coins <= 2000 ? rounded_coins.ToString () : "2000+";
 			
-			string word_key = "level_" + (word_id + 1);
+			string level_key = "level_" + (level_id + 1);
 			
 			Dictionary<string, string> data = new Dictionary<string, string> ();
-			data.Add (word_key, coins_value);
+			data.Add (level_key, coins_value);
 			
-			// The event suffix is built from level_id and the field from word_id, both reported
+			// The event suffix is built from world_id and the field from level_id, both reported
 			// one-based.
-			string key = "hint_button_click_world_" + (level_id + 1);
+			string key = "hint_button_click_world_" + (world_id + 1);
 			
 			Send (key, data, PSDKAnalyticsType.Untimed);
 		}

@@ -93,9 +93,9 @@ namespace ObroVik.PSDKSupport
             
             var id = item.GetURL();
             // This is the store's full localized price text, kept in the Coin field of Price.
-            var symbol = Service.GetLocalizedPriceString(id);
+            var priceText = Service.GetLocalizedPriceString(id);
             var value = Service.GetPriceInLocalCurrency(id);
-            return new Price(symbol, value);
+            return new Price(priceText, value);
         }
         /// <summary>
         /// PurchaseRequested is raised after the biller call returns. The outcome arrives later
@@ -168,8 +168,7 @@ namespace ObroVik.PSDKSupport
         private void HandlePurchasingRestored(bool success)
         {
             this.Raise(RestoreCompleted, null);
-            var common = success ? RestoreSucceeded : RestoreFailed;
-            this.Raise(common, null);
+            this.Raise(success ? RestoreSucceeded : RestoreFailed, null);
         }
 
         /// <summary>

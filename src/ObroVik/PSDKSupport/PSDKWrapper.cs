@@ -9,7 +9,7 @@ using ObroVik.WordSandwich.Data;
 namespace ObroVik.PSDKSupport
 {
     /// <summary>
-    /// This class should mirror the PSDKMrg interface
+    /// This class should mirror the PSDKMgr interface
     /// </summary>
     public class PSDKWrapper : Singleton<PSDKWrapper>
     {

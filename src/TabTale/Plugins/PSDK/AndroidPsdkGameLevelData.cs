@@ -42,8 +42,7 @@ namespace TabTale.Plugins.PSDK
                 return null;
             }
             // A plist whose root is not a dictionary yields null through the as cast.
-            IDictionary<string, object> plistRes = Plist.readPlistSource(contents) as IDictionary<string, object>;
-            return plistRes;
+            return Plist.readPlistSource(contents) as IDictionary<string, object>;
         }
         /// <summary>
         /// Gets the data file content. calling default ext which is "plist"
@@ -74,8 +73,7 @@ namespace TabTale.Plugins.PSDK
 
             // Exceptions from the Java call are not caught here; a null Java string comes back as
             // null.
-            string contents = _gameLevelDataJavaObject.Call<string>("getData",file,ext);
-            return contents;
+            return _gameLevelDataJavaObject.Call<string>("getData",file,ext);
         }
 
         #endregion

@@ -54,8 +54,7 @@ namespace TabTale.Plugins.PSDK
                 return null;
             }
             // A non-dictionary plist root yields null through the as cast.
-            IDictionary<string, object> plistRes = Plist.readPlistSource(contents) as IDictionary<string, object>;
-            return plistRes;
+            return Plist.readPlistSource(contents) as IDictionary<string, object>;
         }
         /// <summary>
         /// Gets the data file content. calling default ext which is "plist"

@@ -77,7 +77,7 @@ namespace TabTale.Plugins.PSDK
              
                 return contents;
             }
-			return GetLocatDataFileContent(name,ext);	
+			return GetLocalDataFileContent(name,ext);	
         }
 		
         public IDictionary<string, object> GetData(string name)
@@ -106,7 +106,7 @@ namespace TabTale.Plugins.PSDK
 		/// streamingAssets/&lt;bundleVersion&gt;/info.plist, then streamingAssets/info.plist. The
 		/// first hit wins.
 		/// </summary>
-		private string GetLocatDataFileContent(string filename, string ext)
+		private string GetLocalDataFileContent(string filename, string ext)
         {
             string resString = null;
             // try to find the file in the store's bundle version folder

@@ -101,10 +101,10 @@ namespace TabTale.Plugins.PSDK
 			{
 				Dictionary<string,object> glDataNode = psdkConfigJsonDictionary["gameLevelData"] as Dictionary<string,object>;
 				if(glDataNode.ContainsKey("domain")){
-					string tmp = glDataNode["domain"] as string;
-					if(tmp != null)
+					string domain = glDataNode["domain"] as string;
+					if(domain != null)
 					{
-						_domain = tmp;
+						_domain = domain;
 					}
 				}
 			}
@@ -128,8 +128,7 @@ namespace TabTale.Plugins.PSDK
 				Debug.Log ("UnityEditorGameLevelData::readingRemoteConfigIntoString Error downloading " + url + ":" + www.error);
 				return null;
 			}
-			string utfString = Encoding.UTF8.GetString(www.bytes);
-			return utfString;
+			return Encoding.UTF8.GetString(www.bytes);
 		}
 	
 		private Dictionary<string,object> UpdateDataFromJsonString (string json)
@@ -139,8 +138,8 @@ namespace TabTale.Plugins.PSDK
 				return null;
 			}
 			
-			Dictionary<string, object> gettedData = Json.Deserialize (json) as Dictionary<string, object>;
-			if (gettedData == null) {
+			Dictionary<string, object> parsedData = Json.Deserialize (json) as Dictionary<string, object>;
+			if (parsedData == null) {
 				Debug.LogWarning ("UnityEditorGameLevelData::UpdateDataFromJsonString json parsing error :\n" + json);
 				return null;
 			}
@@ -151,7 +150,7 @@ namespace TabTale.Plugins.PSDK
 			
 			// Merges into the shared cache: keys from the new JSON replace existing values, and
 			// other keys are kept.
-			foreach (var kvp in gettedData) {
+			foreach (var kvp in parsedData) {
 				if(_data.ContainsKey(kvp.Key)) {
 					_data[kvp.Key] = kvp.Value;
 				}
@@ -183,11 +182,11 @@ namespace TabTale.Plugins.PSDK
 			ZipUtil.Unzip (localZippedFilePath, destinationFolder);
 		}
 
-		private string ReadGldFromFile (string glfFilePath) 
+		private string ReadGldFromFile (string gldFilePath) 
 		{
 			string plist = null;
 			try {
-				plist = System.IO.File.ReadAllText (glfFilePath);
+				plist = System.IO.File.ReadAllText (gldFilePath);
 			} 
 			catch (System.IO.IOException e) {
 				Debug.LogException(e);
