@@ -149,7 +149,7 @@ public static class Scenes
         hud.playButtonsPanel = Obj("Levels", menu);
         Rect(hud.playButtonsPanel, 600, 1200);
         hud.mainPanel = Obj("MainPanel", menu);
-        var moreApps = Btn("MoreAppsButton", hud.mainPanel, hud.MoreAppsClicked);
+        Btn("MoreAppsButton", hud.mainPanel, hud.MoreAppsClicked);
         Btn("SettingsButton", hud.mainPanel, hud.SettingsButtonClicked);
         Btn("NoAdsButton", hud.mainPanel, hud.NoAdsRequested);
 
@@ -177,8 +177,8 @@ public static class Scenes
         var timer = Obj("GoldTimer", game, false);
         puzzle.goldenWordUI = new GoldenWordData { Timer = timer, TimeDisplay = Label("Time", timer), Animation = Anim("GoldAnimation", game, 0.5f) };
         puzzle.word = Holders("Notepad", game, 7, true);
-        puzzle.optionLine1 = Holders("Blackboard1", game, 8, false);
-        puzzle.optionLine2 = Holders("Blackboard2", game, 8, false);
+        puzzle.optionLine1 = Holders("Blackboard1", game, ObroVik.WordSandwich.Utilities.GeneratePuzzleLetters.LineSize, false);
+        puzzle.optionLine2 = Holders("Blackboard2", game, ObroVik.WordSandwich.Utilities.GeneratePuzzleLetters.LineSize, false);
         puzzle.letterPrefab = LetterTemplate(hudObject, puzzle);
         puzzle.smallLetterPrefab = puzzle.letterPrefab;
 
@@ -265,8 +265,8 @@ public static class Scenes
         #endregion
 
         #region Scene dressing
-        var buttonPacks = Obj("LevelButtonManager", null).AddComponent<LevelButtonManager>();
-        buttonPacks.Map = Categories.Select(category => new FoodCategoryButton {
+        var levelButtons = Obj("LevelButtonManager", null).AddComponent<LevelButtonManager>();
+        levelButtons.Map = Categories.Select(category => new FoodCategoryButton {
             Category = category,
             BackgroundLocked = Placeholder<Sprite>(category + "Locked"), BackgroundUnlocked = Placeholder<Sprite>(category + "Unlocked"),
             BackgroundCompleted = Placeholder<Sprite>(category + "Completed"), PlayLocked = Placeholder<Sprite>("PlayLocked"),

@@ -10,27 +10,27 @@ public class LeanTween : MonoBehaviour
 
     public static LTDescr move(GameObject gameObject, Vector3 to, float time)
     {
-        return Add(gameObject, time, t => { Vector3 from = t.localPosition; return r => t.localPosition = new Vector3(L(from.x, to.x, r), L(from.y, to.y, r), L(from.z, to.z, r)); });
+        return Add(gameObject, time, t => { Vector3 from = t.localPosition; return r => t.localPosition = new Vector3(Lerp(from.x, to.x, r), Lerp(from.y, to.y, r), Lerp(from.z, to.z, r)); });
     }
 
     public static LTDescr moveX(GameObject gameObject, float to, float time)
     {
-        return Add(gameObject, time, t => { float from = t.localPosition.x; return r => { Vector3 p = t.localPosition; p.x = L(from, to, r); t.localPosition = p; }; });
+        return Add(gameObject, time, t => { float from = t.localPosition.x; return r => { Vector3 p = t.localPosition; p.x = Lerp(from, to, r); t.localPosition = p; }; });
     }
 
     public static LTDescr moveY(GameObject gameObject, float to, float time)
     {
-        return Add(gameObject, time, t => { float from = t.localPosition.y; return r => { Vector3 p = t.localPosition; p.y = L(from, to, r); t.localPosition = p; }; });
+        return Add(gameObject, time, t => { float from = t.localPosition.y; return r => { Vector3 p = t.localPosition; p.y = Lerp(from, to, r); t.localPosition = p; }; });
     }
 
     public static LTDescr scaleX(GameObject gameObject, float to, float time)
     {
-        return Add(gameObject, time, t => { float from = t.localScale.x; return r => { Vector3 s = t.localScale; s.x = L(from, to, r); t.localScale = s; }; });
+        return Add(gameObject, time, t => { float from = t.localScale.x; return r => { Vector3 s = t.localScale; s.x = Lerp(from, to, r); t.localScale = s; }; });
     }
 
     public static LTDescr scaleY(GameObject gameObject, float to, float time)
     {
-        return Add(gameObject, time, t => { float from = t.localScale.y; return r => { Vector3 s = t.localScale; s.y = L(from, to, r); t.localScale = s; }; });
+        return Add(gameObject, time, t => { float from = t.localScale.y; return r => { Vector3 s = t.localScale; s.y = Lerp(from, to, r); t.localScale = s; }; });
     }
 
     /// <summary>Turns the object about the axis by add degrees over the time.</summary>
@@ -39,7 +39,7 @@ public class LeanTween : MonoBehaviour
         return Add(gameObject, time, t => { float done = 0; return r => { t.Rotate(axis * (add * r - done)); done = add * r; }; });
     }
 
-    static float L(float from, float to, float r) { return from + (to - from) * r; }
+    static float Lerp(float from, float to, float r) { return from + (to - from) * r; }
 
     static LTDescr Add(GameObject gameObject, float time, Func<Transform, Action<float>> start)
     {
@@ -64,7 +64,7 @@ public class LeanTween : MonoBehaviour
 
 public class LTDescr
 {
-    readonly GameObject obj;
+    readonly GameObject target;
     readonly float time;
     readonly Func<Transform, Action<float>> start;
     Action<float> apply;
@@ -73,9 +73,9 @@ public class LTDescr
     AnimationCurve ease;
     Action onComplete;
 
-    internal LTDescr(GameObject obj, float time, Func<Transform, Action<float>> start)
+    internal LTDescr(GameObject target, float time, Func<Transform, Action<float>> start)
     {
-        this.obj = obj;
+        this.target = target;
         this.time = time;
         this.start = start;
     }
@@ -89,13 +89,13 @@ public class LTDescr
     /// <summary>Advances by dt; true once the tween is over or its object is gone.</summary>
     internal bool Step(float dt)
     {
-        if (obj == null)
+        if (target == null)
             return true;
         passed += dt;
         if (passed < delay)
             return false;
         if (apply == null)
-            apply = start(obj.transform);
+            apply = start(target.transform);
         float r = time > 0 ? Math.Min(1f, (passed - delay) / time) : 1f;
         apply(ease != null ? ease.Evaluate(r) : r);
         if (r < 1f)

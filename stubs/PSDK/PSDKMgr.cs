@@ -39,7 +39,7 @@ namespace TabTale.Plugins.PSDK
             PsdkUtils.NativeLog("PSDK::AppIsReady");
         }
 
-        /// <summary>The first commit's service over the stand-in manager, set up on first use.</summary>
+        /// <summary>The game's PsdkGameLevelDataService over the stand-in manager, set up on first use.</summary>
         public IPsdkGameLevelData GetGameLevelDataService()
         {
             if (gameLevelData == null)

@@ -15,8 +15,8 @@ namespace UnityEngine
 
         public string name
         {
-            get => this is Component c ? ((Object)c.gameObject)._name : _name;
-            set { if (this is Component c) ((Object)c.gameObject)._name = value; else _name = value; }
+            get => this is Component c ? c.gameObject._name : _name;
+            set { if (this is Component c) c.gameObject._name = value; else _name = value; }
         }
 
         static bool IsNull(Object o) => o is null || o.destroyed;
@@ -63,18 +63,18 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject g, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            var c = new GameObject(parent == null ? g.name + "(Clone)" : g.name) { tag = g.tag, active = false };
-            map[g] = c;
-            if (g.transform is RectTransform) c.AddComponent(typeof(RectTransform));
+            var copy = new GameObject(parent == null ? g.name + "(Clone)" : g.name) { tag = g.tag, active = false };
+            map[g] = copy;
+            if (g.transform is RectTransform) copy.AddComponent(typeof(RectTransform));
             foreach (var comp in g.components)
             {
-                var n = comp is Transform ? c.transform : c.AddComponent(comp.GetType());
-                map[comp] = n;
-                pairs.Add((comp, n));
+                var componentCopy = comp is Transform ? copy.transform : copy.AddComponent(comp.GetType());
+                map[comp] = componentCopy;
+                pairs.Add((comp, componentCopy));
             }
-            if (parent != null) { c.transform.SetParent(parent, false); c.active = g.active; }
-            foreach (var child in g.transform.children) CopyTree(child.gameObject, c.transform, map, pairs);
-            return c;
+            if (parent != null) { copy.transform.SetParent(parent, false); copy.active = g.active; }
+            foreach (var child in g.transform.children) CopyTree(child.gameObject, copy.transform, map, pairs);
+            return copy;
         }
 
         /// <summary>The fields Unity serializes: public or [SerializeField], not static/readonly/[NonSerialized]/delegates.</summary>
