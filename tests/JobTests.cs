@@ -1,4 +1,4 @@
-// One test per job of DESIGN.md's "Jobs that must work", each played from the start the example builds.
+// One test per thing a player does in each scene, each played from the start the example builds.
 using System.Linq;
 using LanmeZa;
 using ObroVik;
@@ -20,7 +20,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job01_MenuShowsLevelsCoinsAndResumesSavedLevel()
+    public void MenuShowsLevelsCoinsAndResumesSavedLevel()
     {
         StartGame(collectBonus: false);
         var names = Commands.Find<Transform>("MenuHud/Levels").GetComponentsInChildren<LevelButton>().Select(b => b.name);
@@ -43,7 +43,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_OpenUnlockedLevelEntersRunLockedOnlySounds()
+    public void OpenUnlockedLevelEntersRunLockedOnlySounds()
     {
         StartGame();
         Open("Pancakes");
@@ -60,7 +60,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_SpellWrongThenRightPaysAndMovesOn()
+    public void SpellWrongThenRightPaysAndMovesOn()
     {
         StartGame();
         Open("Club Sandwich");
@@ -94,7 +94,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_UnlockCompleteAndLoopALevel()
+    public void UnlockCompleteAndLoopALevel()
     {
         TutorialSeen();
         PlayerPrefs.SetInt("TotalSolved", 7);
@@ -135,7 +135,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_GoldPuzzleCountsDownPausesForAdsAndPaysBonus()
+    public void GoldPuzzleCountsDownPausesForAdsAndPaysBonus()
     {
         TutorialSeen();
         PlayerPrefs.SetInt("Level_0_PuzzleIndex", 3);
@@ -164,7 +164,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_HintsCostCoinsVideosAndClearTheBoard()
+    public void HintsCostCoinsVideosAndClearTheBoard()
     {
         TutorialSeen();
         PlayerPrefs.SetInt("Level_0_PuzzleIndex", 2);
@@ -205,7 +205,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_ShopPricesUnpaidPurchaseLockedRecipeAndOwnedItems()
+    public void ShopPricesUnpaidPurchaseLockedRecipeAndOwnedItems()
     {
         StartGame();
         var noAds = StoreData.Instance.FindItemByName("NoAds");
@@ -267,7 +267,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_SettingsTogglesRateShareMoreAppsAndOffline()
+    public void SettingsTogglesRateShareMoreAppsAndOffline()
     {
         PlayerPrefs.SetInt("Recipe_Club Sandwich", (int)RecipeState.Unlocked);
         StartGame();
@@ -314,7 +314,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_BackClosesWindowsLeavesRunAndQuitsOnAndroid()
+    public void BackClosesWindowsLeavesRunAndQuitsOnAndroid()
     {
         Application.platform = RuntimePlatform.Android;
         StartGame(collectBonus: false);
@@ -335,7 +335,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_DailyBonusOnceADayAfterTheAd()
+    public void DailyBonusOnceADayAfterTheAd()
     {
         StartGame(collectBonus: false);
         Assert.True(Shown("DailyBonusDialog"));
@@ -350,7 +350,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_AdsBannersAndSdkLifeCycle()
+    public void AdsBannersAndSdkLifeCycle()
     {
         PlayerPrefs.SetInt("Level_1_State", (int)LevelStateType.Unlocked);
         Scenes.RegisterAll();
@@ -393,7 +393,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_DebugPanelStopsTimeAndPaysOut()
+    public void DebugPanelStopsTimeAndPaysOut()
     {
         TutorialSeen();
         StartGame();
@@ -428,7 +428,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_RunFlowComponentsFollowTheRun()
+    public void RunFlowComponentsFollowTheRun()
     {
         StartGame();
         Assert.True(Shown("MenuOnlyBanner") && !Shown("RunOnlyBanner") && !Shown("PauseOnlyBanner"));
@@ -457,7 +457,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_PsdkTestSceneShowsItsAdsAndRating()
+    public void PsdkTestSceneShowsItsAdsAndRating()
     {
         Scenes.RegisterAll();
         EngineHost.LoadScene(EngineHost.SceneIndex("psdk-test"));
@@ -475,7 +475,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_GldDemoSceneReadsDownloadedData()
+    public void GldDemoSceneReadsDownloadedData()
     {
         // psdk.json names 127.0.0.1:8765; when another server holds that port the bundled file is the answer.
         Server server = null;
@@ -490,7 +490,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_TweenDemoTurnsAndMovesTheSphere()
+    public void TweenDemoTurnsAndMovesTheSphere()
     {
         Scenes.RegisterAll();
         EngineHost.LoadScene(EngineHost.SceneIndex("tween-demo"));
@@ -503,7 +503,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_LibraryCalls()
+    public void LibraryCalls()
     {
         var rewards = ScriptableObject.CreateInstance<ScriptableRewards>();
         rewards.items = new() { new ScriptableReward { value = 1, chance = 0 }, new ScriptableReward { value = 2, chance = 5 } };

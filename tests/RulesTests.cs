@@ -1,4 +1,4 @@
-// The game's own rules the jobs rest on: levels, costs and rewards, currency, score, the window stack,
+// The game's own rules that play rests on: levels, costs and rewards, currency, score, the window stack,
 // the run flow, the back key and the rewarded-hint limit.
 using System;
 using System.Collections.Generic;
